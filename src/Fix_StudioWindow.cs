@@ -179,15 +179,15 @@ namespace Plugin
                             // another can be added to the same GameObject. The RawImage then gives
                             // the taller panel a flat dark fill.
                             UnityEngine.Object.DestroyImmediate(target.GetComponent<Image>());
-                            RawImage t = target.AddComponent<RawImage>();
-                            t.color = new Color(0.15f, 0.15f, 0.15f, 1);
+                            RawImage fill = target.AddComponent<RawImage>();
+                            fill.color = new Color(0.15f, 0.15f, 0.15f, 1);
 
                             target = GameObject.Find("MainScene/Canvas Main Menu/02_Manipulate/00_Chara/02_Kinematic/07_Pause/Name/InputField (TMP) Name");
                             // The input field's Image is swapped for a plain black RawImage in the
                             // same way.
                             UnityEngine.Object.DestroyImmediate(target.GetComponent<Image>());
-                            RawImage n = target.AddComponent<RawImage>();
-                            n.color = new Color(0, 0, 0, 1);
+                            RawImage nameFill = target.AddComponent<RawImage>();
+                            nameFill.color = new Color(0, 0, 0, 1);
                         }
 
 
